@@ -87,7 +87,7 @@ public class pooSpecialControl : MonoBehaviour {
         {
             // Every pedestrian tag adds three seconds to the countdown.
             scoreManager.time = scoreManager.time + 3;
-            scoreManager.updateScore(scoreUpdateWomanHit);
+            scoreManager.updateScore(scoreUpdateWomanHit * scoreMultiplier);
 
             GameObject smileyFaceCurrent = spawnPlace.current.newSmileyFace();
             smileyFaceCurrent.transform.position = new Vector2(col.transform.position.x, col.transform.position.y);
@@ -105,7 +105,7 @@ public class pooSpecialControl : MonoBehaviour {
         if (col.gameObject.tag == "npc_man")
         {
             scoreManager.time = scoreManager.time + 3;
-            scoreManager.updateScore(scoreUpdateManHit);
+            scoreManager.updateScore(scoreUpdateManHit * scoreMultiplier);
 
             GameObject smileyFaceCurrent = spawnPlace.current.newSmileyFace();
             smileyFaceCurrent.transform.position = new Vector2(col.transform.position.x, col.transform.position.y);
@@ -122,7 +122,7 @@ public class pooSpecialControl : MonoBehaviour {
         if (col.gameObject.tag == "npc_jogger")
         {
             scoreManager.time = scoreManager.time + 3;
-            scoreManager.updateScore(scoreUpdateJoggerHit);
+            scoreManager.updateScore(scoreUpdateJoggerHit * scoreMultiplier);
 
             GameObject smileyFaceCurrent = spawnPlace.current.newSmileyFace();
             smileyFaceCurrent.transform.position = new Vector2(col.transform.position.x, col.transform.position.y);
@@ -139,7 +139,7 @@ public class pooSpecialControl : MonoBehaviour {
         if (col.gameObject.tag == "npc_woman_with_baby")
         {
             scoreManager.time = scoreManager.time + 3;
-            scoreManager.updateScore(scoreUpdateWomanWithBabyHit);
+            scoreManager.updateScore(scoreUpdateWomanWithBabyHit * scoreMultiplier);
 
             GameObject smileyFaceCurrent = spawnPlace.current.newSmileyFace();
             smileyFaceCurrent.transform.position = new Vector2(col.transform.position.x, col.transform.position.y);
@@ -156,7 +156,7 @@ public class pooSpecialControl : MonoBehaviour {
         if (col.gameObject.tag == "npc_bystander")
         {
             scoreManager.time = scoreManager.time + 3;
-            scoreManager.updateScore(scoreUpdateBystanderHit);
+            scoreManager.updateScore(scoreUpdateBystanderHit * scoreMultiplier);
 
             GameObject smileyFaceCurrent = spawnPlace.current.newSmileyFace();
             smileyFaceCurrent.transform.position = new Vector2(col.transform.position.x, col.transform.position.y);

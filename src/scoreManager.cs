@@ -51,8 +51,8 @@ public class scoreManager : MonoBehaviour
     public void gameOver(string END_GAME_REASON)
     {
         gameEnded = true;
-        // Rounds, then drops one second: 37.6 becomes 37.
-        totalTime = Mathf.Round(totalTime) - 1;
+        // Rounds to whole seconds: 37.6 becomes 38.
+        totalTime = Mathf.Round(totalTime);
         Time.timeScale = 0f;
 
         // GetFloat returns 0 for a missing key, so the first finished round with a positive time

@@ -97,8 +97,8 @@ public class spawnController : MonoBehaviour
             airObstacle_1.gameObject.SetActive(true);
             GameObject airObstacle_2 = spawnPlace.current.newAirObstacle();
             airObstacle_2.gameObject.SetActive(true);
-            airObstacle_1.transform.position = new Vector2(spawn_point_air_obstacle_x_1.transform.position.x, spawn_point_air_obstacle_x_2.transform.position.y);
-            airObstacle_2.transform.position = new Vector2(spawn_point_air_obstacle_x_2.transform.position.x, spawn_point_air_obstacle_y_1.transform.position.y);
+            airObstacle_1.transform.position = new Vector2(spawn_point_air_obstacle_x_1.transform.position.x, spawn_point_air_obstacle_y_1.transform.position.y);
+            airObstacle_2.transform.position = new Vector2(spawn_point_air_obstacle_x_2.transform.position.x, spawn_point_air_obstacle_y_2.transform.position.y);
             yield return new WaitForSeconds(yield_air_obstacle);
         }
     }
