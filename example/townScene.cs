@@ -15,7 +15,6 @@ public class townScene
 
     public GameObject canvas, managers, mainMenu, controlsHowToContainer, gameplayUI, gameOverMenu, bird, cameraObject;
     public Button startButton, shootButton, shootSpecialButton;
-    public startGameControler startGameControler;
     public scoreManager scoreManager;
     public spawnPlace spawnPlace;
     public spawnController spawnController;
@@ -168,7 +167,7 @@ public class townScene
         shootControler.yield_deactivate_special = 5;
         shootButton.onClick.AddListener(shootControler.createShot);
 
-        startGameControler = make("startGameControler", managers, 0, 0).AddComponent<startGameControler>();
+        startGameControler startGameControler = make("startGameControler", managers, 0, 0).AddComponent<startGameControler>();
         startGameControler.buttonControls = startButton;
         startGameControler.menuEndPoint = menuEndPoint.transform;
         startGameControler.mainMenu = mainMenu;
@@ -223,7 +222,7 @@ public class townScene
         return o;
     }
 
-    /// <summary>Runs frames of the given length in seconds; the round's clock stops at game over.</summary>
+    /// <summary>Runs the given seconds in frames of step; no frame runs once the game-over menu shows.</summary>
     public void wait(float seconds)
     {
         for (int i = 0; i < Mathf.Round(seconds / step) && !gameOverMenu.activeSelf; i++) Engine.Frame(step);
