@@ -70,7 +70,7 @@ public class pooControl : MonoBehaviour
      */ 
     void Update()
     {
-        while (curve < 4)
+        if (curve < 4)
         {
             body.AddForce((Vector2)transform.right * -force);
             curve += Time.deltaTime;

@@ -50,7 +50,7 @@ public class pooSpecialControl : MonoBehaviour {
 
     void Update()
     {
-        while (curve < 2)
+        if (curve < 2)
         {    
             body.AddForce(transform.right* force);
             curve += Time.deltaTime;

@@ -139,6 +139,7 @@ public class roundTests
         scene.shootButton.Click();
         Engine.Frame(step);
         Assert.NotEqual(facing, sprite.right);
+        Assert.Equal(-poo(scene).force * step, shot.GetComponent<Rigidbody2D>().velocity.x, 4);
         Assert.Single(ammo, o => o.activeSelf);
         scene.wait(scene.shootControler.yield_deactivate);
         scene.shootButton.Click();
@@ -201,6 +202,8 @@ public class roundTests
         Assert.Equal(new Vector2(special.force, 0), special.GetComponent<Rigidbody2D>().velocity);
         Assert.False(scene.shootSpecialButton.interactable);
         Assert.Equal(0.5f, sprite.color.a);
+        Engine.Frame(step);
+        Assert.Equal(special.force * (1 + step), special.GetComponent<Rigidbody2D>().velocity.x, 4);
 
         float time = scene.scoreManager.time;
         Assert.Null(scene.hit("npc_woman", true));
