@@ -53,14 +53,14 @@ public class shootControler : MonoBehaviour
         StartCoroutine("CoroutineDisableSpecial");
     }
 
-    System.Collections.IEnumerator CoroutineDisable()
+    IEnumerator CoroutineDisable()
     {
         enabledFire = false;
         yield return new WaitForSeconds(yield_deactivate);
         enabledFire = true;
     }
 
-    System.Collections.IEnumerator CoroutineDisableSpecial()
+    IEnumerator CoroutineDisableSpecial()
     {
         shootSpecialButton.interactable = false;
         // Half alpha marks the special button as cooling down.

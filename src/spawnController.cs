@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -27,10 +28,10 @@ public class spawnController : MonoBehaviour
     public Transform spawn_point_air_obstacle_y_1;
     public Transform spawn_point_air_obstacle_y_2;
 
-    System.Collections.IEnumerator carTopCoroutine;
-    System.Collections.IEnumerator carBottomCoroutine;
-    System.Collections.IEnumerator personCoroutine;
-    System.Collections.IEnumerator airObstacleCoroutine;
+    IEnumerator carTopCoroutine;
+    IEnumerator carBottomCoroutine;
+    IEnumerator personCoroutine;
+    IEnumerator airObstacleCoroutine;
 
     void Start()
     {
@@ -44,12 +45,12 @@ public class spawnController : MonoBehaviour
         StartCoroutine("EnumeratorAirObstacle");
     }
 
-    public System.Collections.IEnumerator EnumeratorCarTop()
+    public IEnumerator EnumeratorCarTop()
     {
         while(true){
             // The float overload is inclusive at both ends: with a max of 4, the next car comes 1
             // to 4 seconds later. The first car spawns at once, before any wait.
-            float yield_cars_top = UnityEngine.Random.Range(1, yield_carTop_random_max);
+            float yield_cars_top = Random.Range(1, yield_carTop_random_max);
             GameObject vehicle = spawnPlace.current.newCarTop();
             // x and y are taken from two separate transforms.
             vehicle.transform.position = new Vector2(spawn_point_cars_top_x.transform.position.x, spawn_point_cars_top_y.transform.position.y);
@@ -58,11 +59,11 @@ public class spawnController : MonoBehaviour
         }
     }
 
-    System.Collections.IEnumerator EnumeratorCarBottom()
+    IEnumerator EnumeratorCarBottom()
     {
         while (true)
         {
-            float yield_carBottom = UnityEngine.Random.Range(1, yield_carBottom_random_max);
+            float yield_carBottom = Random.Range(1, yield_carBottom_random_max);
             GameObject vehicle = spawnPlace.current.newCarBottom();
             vehicle.transform.position = new Vector2(spawn_point_cars_bottom_x.transform.position.x, spawn_point_cars_bottom_y.transform.position.y);
             vehicle.gameObject.SetActive(true);
@@ -70,11 +71,11 @@ public class spawnController : MonoBehaviour
         }
     }
 
-    System.Collections.IEnumerator EnumeratorPerson()
+    IEnumerator EnumeratorPerson()
     {
         while (true)
         {
-            float yield_person = UnityEngine.Random.Range(1, yield_person_random_max);
+            float yield_person = Random.Range(1, yield_person_random_max);
             GameObject vehicle = spawnPlace.current.newPerson();
             vehicle.transform.position = new Vector2(spawn_point_person_x.transform.position.x, spawn_point_person_y.transform.position.y);
             vehicle.gameObject.SetActive(true);
@@ -82,13 +83,13 @@ public class spawnController : MonoBehaviour
         }
     }
 
-    System.Collections.IEnumerator EnumeratorAirObstacle()
+    IEnumerator EnumeratorAirObstacle()
     {
         while (true)
         {
             // Air obstacles come in pairs, at least 12 seconds apart.
-            float yield_air_obstacle = UnityEngine.Random.Range(12, yield_air_obstacle_random_max);
-            int positionObstacle_x = UnityEngine.Random.Range(1, 4);
+            float yield_air_obstacle = Random.Range(12, yield_air_obstacle_random_max);
+            int positionObstacle_x = Random.Range(1, 4);
             Debug.Log(positionObstacle_x);
             // The first obstacle is activated before the second is requested. The pool hands out
             // the first inactive entry, so asking twice without activating would return the same
