@@ -71,7 +71,7 @@ public class pooControl : MonoBehaviour
     {
         if (curve < 4)
         {
-            body.AddForce((Vector2)transform.right * -force);
+            body.AddForce(transform.right * -force);
             curve += Time.deltaTime;
         }
         // Rotate takes degrees and runs once per frame, so rotation 5 turns the sprite 5 degrees
