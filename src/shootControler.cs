@@ -12,7 +12,7 @@ public class shootControler : MonoBehaviour
     public GameObject shootSpecialButtonSprite;
     public Transform spawn_point_ammo;
 
-    private Color temp;
+    private Color specialButtonColor;
 
     public bool enabledFire;
 
@@ -26,7 +26,7 @@ public class shootControler : MonoBehaviour
         shootSpecialButton.onClick.AddListener(createSpecialShot);
 
         // Cached so the cooldown changes only the alpha and keeps the sprite's own colour.
-        temp = shootSpecialButtonSprite.GetComponent<SpriteRenderer>().color;
+        specialButtonColor = shootSpecialButtonSprite.GetComponent<SpriteRenderer>().color;
     }
 
     public void createShot()
@@ -64,11 +64,11 @@ public class shootControler : MonoBehaviour
     {
         shootSpecialButton.interactable = false;
         // Half alpha marks the special button as cooling down.
-        temp.a = 0.5f;
-        shootSpecialButtonSprite.GetComponent<SpriteRenderer>().color = temp;
+        specialButtonColor.a = 0.5f;
+        shootSpecialButtonSprite.GetComponent<SpriteRenderer>().color = specialButtonColor;
         yield return new WaitForSeconds(yield_deactivate_special);
-        temp.a = 1f;
-        shootSpecialButtonSprite.GetComponent<SpriteRenderer>().color = temp;
+        specialButtonColor.a = 1f;
+        shootSpecialButtonSprite.GetComponent<SpriteRenderer>().color = specialButtonColor;
         shootSpecialButton.interactable = true;
     }
 }
