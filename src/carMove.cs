@@ -11,7 +11,7 @@ public class carMove : MonoBehaviour
     public float yield_deactivate;  // yield to deactivate object - after a determinate time
     public int maxRndSpeed;         // random speed limit
 
-    private int random;             // random speed set to manage the cars
+    private int speed;              // random speed set to manage the cars
     private float move = -1f;       // to manage the cars velocity (negative to move to the left, positive to move to the right)
     private Rigidbody2D body;       // the collider and the cars
 
@@ -19,7 +19,7 @@ public class carMove : MonoBehaviour
     {
         StartCoroutine("ObjectDeactivate");
         // The int overload excludes maxRndSpeed, so maxRndSpeed 10 gives speeds 4 to 9.
-        random = Random.Range(4, maxRndSpeed);  // cars will have a new speed every time each gameObject is enabled again after being deactivated after "yield_deactivate" sec
+        speed = Random.Range(4, maxRndSpeed);  // cars will have a new speed every time each gameObject is enabled again after being deactivated after "yield_deactivate" sec
     }
 
     // Use this for initialization
@@ -32,7 +32,7 @@ public class carMove : MonoBehaviour
  {
         // Only x is overwritten, so gravity still acts on y; move -1 with speed 6 gives x velocity
         // -6.
-        body.velocity = new Vector2(move * random, body.velocity.y);
+        body.velocity = new Vector2(move * speed, body.velocity.y);
     }
 
     public IEnumerator ObjectDeactivate()
