@@ -76,9 +76,9 @@ public class spawnController : MonoBehaviour
         while (true)
         {
             float yield_person = Random.Range(1, yield_person_random_max);
-            GameObject vehicle = spawnPlace.current.newPerson();
-            vehicle.transform.position = new Vector2(spawn_point_person_x.transform.position.x, spawn_point_person_y.transform.position.y);
-            vehicle.gameObject.SetActive(true);
+            GameObject person = spawnPlace.current.newPerson();
+            person.transform.position = new Vector2(spawn_point_person_x.transform.position.x, spawn_point_person_y.transform.position.y);
+            person.gameObject.SetActive(true);
             yield return new WaitForSeconds(yield_person);
         }
     }
